@@ -7,9 +7,9 @@ using DFeRobo.WSDFe;
 namespace DFeRobo.WSDOCs
 {
     /// <summary>
-    /// Contract for the DOCs web service. It reuses RetornoInclusao and ChamadaDownload from the
-    /// WSDFe namespace, so changing those types also changes the messages this service sends and
-    /// receives.
+    /// Contract for the DOCs web service. RetornoInclusao and ChamadaDownload are the WSDOCs types
+    /// of the same names, not the WSDFe ones, so changing those types also changes the messages
+    /// this service sends and receives.
     /// </summary>
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [global::System.ServiceModel.ServiceContractAttribute(ConfigurationName = "WSDOCs.IDOCs")]
@@ -31,5 +31,55 @@ namespace DFeRobo.WSDOCs
         
         [global::System.ServiceModel.OperationContractAttribute(Action = "http://tempuri.org/IDOCs/Download", ReplyAction = "http://tempuri.org/IDOCs/DownloadResponse")]
         System.Threading.Tasks.Task<RetornoDownloadDocs> DownloadAsync(ChamadaDownload chamadaDownload);
+    }
+
+    [global::System.Diagnostics.DebuggerStepThroughAttribute()]
+    [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public class DOCsClient : System.ServiceModel.ClientBase<IDOCs>, IDOCs
+    {
+
+        public DOCsClient()
+        {
+        }
+
+        public DOCsClient(string endpointConfigurationName)
+            : base(endpointConfigurationName)
+        {
+        }
+
+        public DOCsClient(string endpointConfigurationName, string remoteAddress)
+            : base(endpointConfigurationName, remoteAddress)
+        {
+        }
+
+        public DOCsClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress)
+            : base(endpointConfigurationName, remoteAddress)
+        {
+        }
+
+        public DOCsClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress)
+            : base(binding, remoteAddress)
+        {
+        }
+
+        public RetornoInclusao Inclusao(ChamadaInclusaoDocs chamadaInclusaoDocs)
+        {
+            return base.Channel.Inclusao(chamadaInclusaoDocs);
+        }
+
+        public System.Threading.Tasks.Task<RetornoInclusao> InclusaoAsync(ChamadaInclusaoDocs chamadaInclusaoDocs)
+        {
+            return base.Channel.InclusaoAsync(chamadaInclusaoDocs);
+        }
+
+        public RetornoDownloadDocs Download(ChamadaDownload chamadaDownload)
+        {
+            return base.Channel.Download(chamadaDownload);
+        }
+
+        public System.Threading.Tasks.Task<RetornoDownloadDocs> DownloadAsync(ChamadaDownload chamadaDownload)
+        {
+            return base.Channel.DownloadAsync(chamadaDownload);
+        }
     }
 }
