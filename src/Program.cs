@@ -65,8 +65,7 @@ namespace DFeRobo
         /// <param name="args"></param>
         public static void Main(string[] args)
         {
-            // Upload cap per folder and per run; see enviarDFe for the off-by-one that sends one
-            // less.
+            // Upload cap per folder and per run.
             int QuantidadeEnvio = 50;
 
             Console.WriteLine("Iniciando...");
@@ -533,10 +532,10 @@ namespace DFeRobo
                         // and are told apart only by file name.
                         if (!string.IsNullOrEmpty(_organizacaoPastas))
                         {
-                            Original += "\\Original";
-                            Email += "\\Email";
-                            Extraido += "\\Extraido";
-                            Padrao += "\\Padrao";
+                            Original = Path.Combine(_pasta, "Original");
+                            Email = Path.Combine(_pasta, "Email");
+                            Extraido = Path.Combine(_pasta, "Extraido");
+                            Padrao = Path.Combine(_pasta, "Padrao");
                         }
                         if (!_fileSystem.DirectoryExists(Original))
                         {
@@ -669,9 +668,7 @@ namespace DFeRobo
                 try
                 {
                     contador++;
-                    // The check runs after the increment with >=, so with QuantidadeEnvio 50 only
-                    // 49 files are sent per run; the 50th is counted and then the loop stops.
-                    if (contador >= QuantidadeEnvio)
+                    if (contador > QuantidadeEnvio)
                     {
                         Console.WriteLine("Excedeu a quantidade de envio: " + QuantidadeEnvio);
                         break;
@@ -761,7 +758,7 @@ namespace DFeRobo
                 try
                 {
                     contador++;
-                    if (contador >= QuantidadeEnvio)
+                    if (contador > QuantidadeEnvio)
                     {
                         Console.WriteLine("Excedeu a quantidade de envio: " + QuantidadeEnvio);
                         break;

@@ -162,6 +162,45 @@ namespace DFeRobo.Tests
             }
         }
 
+        [Fact]
+        public void EnviaNoMaximoCinquentaPorExecucao()
+        {
+            using (var ambiente = new Ambiente())
+            {
+                ambiente.IniciarServico();
+                for (int n = 1; n <= 51; n++)
+                {
+                    ambiente.Escrever("UploadEmitidas/" + n.ToString("D2") + ".xml", Ambiente.NFe(Ambiente.Chave("1912", Ambiente.Cnpj, n), Ambiente.Cnpj, Outro));
+                }
+
+                ambiente.Executar();
+
+                Assert.Equal(50, ambiente.Arquivos("UploadEmitidasProcessadas").Length);
+                Assert.Single(ambiente.Arquivos("UploadEmitidas"));
+
+                ambiente.Executar();
+
+                Assert.Equal(51, ambiente.Arquivos("UploadEmitidasProcessadas").Length);
+            }
+        }
+
+        [Fact]
+        public void DocsComOrganizacaoDePastasUsamSubpastas()
+        {
+            using (var ambiente = new Ambiente())
+            {
+                ambiente.IniciarServico();
+                ambiente.Configurar("OrganizacaoPastas", "1");
+                ambiente.Escrever("UploadDOCs/nota.txt", "conteudo");
+
+                ambiente.Executar();
+
+                Assert.Equal(new[] { Path.Combine("Email", "nota_email.txt"), Path.Combine("Extraido", "nota_extraido.txt"), Path.Combine("Original", "nota.txt"), Path.Combine("Padrao", "nota_padrao.txt") },
+                    ambiente.Arquivos("DownloadDOCs"));
+                Assert.Equal("conteudo", File.ReadAllText(ambiente.Caminho("DownloadDOCs/Padrao/nota_padrao.txt")));
+            }
+        }
+
         private static void Evento(Ambiente ambiente, string nome, string chave, string tpEvento, string descricao)
         {
             ambiente.Escrever("Eventos/" + nome, "<procEventoNFe xmlns=\"http://www.portalfiscal.inf.br/nfe\"><evento><infEvento><chNFe>" + chave + "</chNFe><tpEvento>" + tpEvento +
