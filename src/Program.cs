@@ -1005,10 +1005,7 @@ namespace DFeRobo
             }
 
 
-            using (StreamReader conteudo = new StreamReader(arquivo, true))
-            {
-                conteudoXML = conteudo.ReadToEnd();
-            }
+            conteudoXML = _fileSystem.ReadFile(arquivo);
 
             if (string.IsNullOrEmpty(conteudoXML))
             {

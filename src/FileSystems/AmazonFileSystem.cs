@@ -151,7 +151,8 @@ namespace DFeRobo.FileSystems
         {
             path = path.Replace("\\\\", "/");
             path = path.Replace("\\", "/");
-            return new S3FileInfo(_s3Client, BucketPadrao, path).Name;
+            // The S3 IO classes split names on backslashes, so the name is the part after the last slash.
+            return path.Substring(path.LastIndexOf('/') + 1);
         }
 
         public override string[] GetFiles(string path)
