@@ -42,26 +42,6 @@ namespace DFeRobo.WSDOCs
         {
         }
 
-        public DOCsClient(string endpointConfigurationName)
-            : base(endpointConfigurationName)
-        {
-        }
-
-        public DOCsClient(string endpointConfigurationName, string remoteAddress)
-            : base(endpointConfigurationName, remoteAddress)
-        {
-        }
-
-        public DOCsClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress)
-            : base(endpointConfigurationName, remoteAddress)
-        {
-        }
-
-        public DOCsClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress)
-            : base(binding, remoteAddress)
-        {
-        }
-
         public RetornoInclusao Inclusao(ChamadaInclusaoDocs chamadaInclusaoDocs)
         {
             return base.Channel.Inclusao(chamadaInclusaoDocs);
