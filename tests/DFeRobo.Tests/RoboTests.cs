@@ -59,10 +59,8 @@ namespace DFeRobo.Tests
             using (var ambiente = new Ambiente())
             {
                 ambiente.IniciarServico();
-                string emitida = Ambiente.Chave("1912", Ambiente.Cnpj, 1), recebida = Ambiente.Chave("1912", Outro, 2), transportada = Ambiente.Chave("1912", Transportador, 3);
-                ambiente.Escrever("UploadEmitidas/a.xml", Ambiente.NFe(emitida, Ambiente.Cnpj, Outro));
-                ambiente.Escrever("UploadRecebidas/b.xml", Ambiente.NFe(recebida, Outro, Ambiente.Cnpj));
-                ambiente.Escrever("UploadRecebidas/c.xml", Ambiente.NFe(transportada, Transportador, Outro, Ambiente.Cnpj));
+                string emitida, recebida, transportada;
+                EnviarUmaDeCadaOrigem(ambiente, out emitida, out recebida, out transportada);
 
                 ambiente.Executar();
 
@@ -144,10 +142,8 @@ namespace DFeRobo.Tests
             {
                 ambiente.IniciarServico();
                 ambiente.Controle("apenasCancelamento", "recebidos", "x");
-                string emitida = Ambiente.Chave("1912", Ambiente.Cnpj, 1), recebida = Ambiente.Chave("1912", Outro, 2), transportada = Ambiente.Chave("1912", Transportador, 3);
-                ambiente.Escrever("UploadEmitidas/a.xml", Ambiente.NFe(emitida, Ambiente.Cnpj, Outro));
-                ambiente.Escrever("UploadRecebidas/b.xml", Ambiente.NFe(recebida, Outro, Ambiente.Cnpj));
-                ambiente.Escrever("UploadRecebidas/c.xml", Ambiente.NFe(transportada, Transportador, Outro, Ambiente.Cnpj));
+                string emitida, recebida, transportada;
+                EnviarUmaDeCadaOrigem(ambiente, out emitida, out recebida, out transportada);
                 Evento(ambiente, "1.xml", emitida, "110111", "Cancelamento");
                 Evento(ambiente, "2.xml", recebida, "210200", "Confirmacao da Operacao");
                 Evento(ambiente, "3.xml", recebida, "110111", "Cancelamento");
@@ -199,6 +195,17 @@ namespace DFeRobo.Tests
                     ambiente.Arquivos("DownloadDOCs"));
                 Assert.Equal("conteudo", File.ReadAllText(ambiente.Caminho("DownloadDOCs/Padrao/nota_padrao.txt")));
             }
+        }
+
+        /// <summary>Puts into the upload folders an NF-e emitted by, one addressed to and one carried by the company.</summary>
+        private static void EnviarUmaDeCadaOrigem(Ambiente ambiente, out string emitida, out string recebida, out string transportada)
+        {
+            emitida = Ambiente.Chave("1912", Ambiente.Cnpj, 1);
+            recebida = Ambiente.Chave("1912", Outro, 2);
+            transportada = Ambiente.Chave("1912", Transportador, 3);
+            ambiente.Escrever("UploadEmitidas/a.xml", Ambiente.NFe(emitida, Ambiente.Cnpj, Outro));
+            ambiente.Escrever("UploadRecebidas/b.xml", Ambiente.NFe(recebida, Outro, Ambiente.Cnpj));
+            ambiente.Escrever("UploadRecebidas/c.xml", Ambiente.NFe(transportada, Transportador, Outro, Ambiente.Cnpj));
         }
 
         private static void Evento(Ambiente ambiente, string nome, string chave, string tpEvento, string descricao)
