@@ -1490,12 +1490,7 @@ namespace DFeRobo
                     string CaminhoTemporario = System.IO.Path.Combine(System.IO.Path.GetTempPath(), g.ToString() + "temp.pdf");
 
                     UtilPDFCTe.geraPdfDACTE(xmlCTe.ToString(), "", "S", "N", "[ARQUIVO=" + CaminhoTemporario + "]", out result);
-                    // The PDF is read back as text and handed to CreateFile as a string, so the
-                    // bytes pass through a text decoding step before being stored.
-                    using (var objReader = new StreamReader(CaminhoTemporario))
-                    {
-                        _fileSystem.CreateFile(CaminhodoPDF, objReader.ReadToEnd());
-                    }
+                    _fileSystem.CreateFile(CaminhodoPDF, File.ReadAllBytes(CaminhoTemporario));
 
                 }
                 else
@@ -1534,10 +1529,7 @@ namespace DFeRobo
                     string CaminhoTemporario = System.IO.Path.Combine(System.IO.Path.GetTempPath(), g.ToString() + "temp.pdf");
 
                     UtilPDFDanfe.geraPdfDANFE(xmlNfe.ToString(), "", "S", "S", "S", "", "L", "[ARQUIVO=" + CaminhoTemporario + "]", ref result);
-                    using (var objReader = new StreamReader(CaminhoTemporario))
-                    {
-                        _fileSystem.CreateFile(CaminhodoPDF, objReader.ReadToEnd());
-                    }
+                    _fileSystem.CreateFile(CaminhodoPDF, File.ReadAllBytes(CaminhoTemporario));
                 }
                 else
                 {

@@ -40,6 +40,7 @@ namespace DFeRobo.FileSystems
         public abstract string[] GetFiles(string path);
         public abstract void CreateFolder(string path);
         public abstract void CreateFile(string path, string file);
+        public abstract void CreateFile(string path, byte[] file);
         public abstract string GetFileInfoName(string path);
         /// <summary>
         /// Backends differ here. The local one silently skips the move when the target already

@@ -94,6 +94,19 @@ namespace DFeRobo.FileSystems
             _s3Client.PutObject(newObject);
         }
 
+        public override void CreateFile(string path, byte[] file)
+        {
+            path = path.Replace("\\\\", "/");
+            path = path.Replace("\\", "/");
+
+            var newObject = new PutObjectRequest();
+            newObject.BucketName = BucketPadrao;
+            newObject.Key = path;
+            newObject.InputStream = new MemoryStream(file);
+
+            _s3Client.PutObject(newObject);
+        }
+
         /// <summary>
         /// A folder is an empty object whose key ends in "/". A key without the slash would be read
         /// as a file of that name, not as a folder.

@@ -57,6 +57,11 @@ namespace DFeRobo.FileSystems
             File.WriteAllText(path, file);
         }
 
+        public override void CreateFile(string path, byte[] file)
+        {
+            File.WriteAllBytes(path, file);
+        }
+
         public override void CreateFolder(string path)
         {
             Directory.CreateDirectory(path);

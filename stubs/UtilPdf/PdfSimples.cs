@@ -1,5 +1,6 @@
 // Stand-in: part of the replacement for the DANFE/DACTE printing libraries (NFe_Util_2G and
-// CTe_Util), which can't be had. It writes a small one-page PDF (ASCII only) naming the document.
+// CTe_Util), which can't be had. It writes a small one-page PDF naming the document, with the
+// usual binary comment line after the header.
 using System;
 using System.IO;
 using System.Linq;
@@ -41,7 +42,7 @@ namespace UtilPdf
                 "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>",
                 "<< /Length " + texto.Length + " >>\nstream\n" + texto + "\nendstream"
             };
-            var pdf = new StringBuilder("%PDF-1.4\n");
+            var pdf = new StringBuilder("%PDF-1.4\n%\u00E2\u00E3\u00CF\u00D3\n");
             var posicoes = new int[objetos.Length];
             for (int i = 0; i < objetos.Length; i++)
             {
@@ -55,7 +56,7 @@ namespace UtilPdf
                 pdf.Append(posicao.ToString("D10")).Append(" 00000 n \n");
             }
             pdf.Append("trailer\n<< /Size ").Append(objetos.Length + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
-            File.WriteAllText(caminho, pdf.ToString(), Encoding.ASCII);
+            File.WriteAllText(caminho, pdf.ToString(), Encoding.GetEncoding("ISO-8859-1"));
             return chave;
         }
     }

@@ -112,6 +112,10 @@ namespace DFeRobo.Tests
                 Assert.Contains(nfe, danfe);
                 Assert.StartsWith("%PDF", dacte);
                 Assert.Contains("(DACTE)", dacte);
+                foreach (string chave in new[] { nfe, cte })
+                {
+                    Assert.Equal(new byte[] { 0xE2, 0xE3, 0xCF, 0xD3 }, File.ReadAllBytes(ambiente.Caminho("DownloadEmitidas/" + chave + ".pdf")).Skip(10).Take(4));
+                }
             }
         }
 
