@@ -116,6 +116,11 @@ namespace DFeRobo.FileSystems
             path = path.Replace("\\\\", "/");
             path = path.Replace("\\", "/");
 
+            if (string.IsNullOrWhiteSpace(path))
+            {
+                return;
+            }
+
             if (!path.EndsWith("/"))
             {
                 path += "/";
@@ -173,9 +178,14 @@ namespace DFeRobo.FileSystems
             path = path.Replace("\\\\", "/");
             path = path.Replace("\\", "/");
 
+            if (!path.EndsWith("/"))
+            {
+                path += "/";
+            }
+
             // ListObjects matches by prefix, so its result includes the folder marker object
-            // itself, which is removed here. Keys in subfolders and keys that only share the
-            // prefix, such as "in" and "inbox", are also returned. Only one listing page is read.
+            // itself, which is removed here. Keys in subfolders are also returned. Only one
+            // listing page is read.
             return _s3Client.ListObjects(BucketPadrao, path).S3Objects.Where(x => x.Key != path).Select(x => x.Key).ToArray();
         }
 

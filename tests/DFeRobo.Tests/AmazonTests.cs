@@ -37,6 +37,7 @@ namespace DFeRobo.Tests
                     Aguardar(porta);
                     ambiente.IniciarServico();
                     ConfigurarS3(ambiente);
+                    ambiente.Configurar("UploadEmitidas", "UploadEmitidas");
                     string chave = Ambiente.Chave("1912", Ambiente.Cnpj, 1), nfe = Ambiente.NFe(chave, Ambiente.Cnpj, "99888777000100");
                     var bucket = new AmazonS3Client("teste", "teste", new AmazonS3Config { ServiceURL = s3, ForcePathStyle = true });
                     bucket.PutBucket("bucketpadrao");
@@ -45,6 +46,7 @@ namespace DFeRobo.Tests
                     string saida = ambiente.Executar(("AWS_ENDPOINT_URL_S3", s3));
 
                     Assert.Contains("Finalizando...", saida);
+                    Assert.Contains("fazer upload. 1 arquivos.", saida);
                     Assert.Equal(nfe, Ler(bucket, "UploadEmitidasProcessadas/1912/a.xml"));
                     Assert.Contains("infNFe Id=\"NFe" + chave, Ler(bucket, "DownloadEmitidas/" + chave + ".xml"));
                     Assert.Equal(new[] { "UploadEmitidas/" }, bucket.ListObjects("bucketpadrao", "UploadEmitidas/").S3Objects.Select(o => o.Key));
