@@ -623,8 +623,8 @@ namespace DFeRobo
                         }
 
                         // Same paging rule as BaixarXML: the last nsu on the page is the resume
-                        // point, and an empty list throws, which the outer catch turns into loop
-                        // exit.
+                        // point, and an empty list throws, which the outer catch logs and turns
+                        // into loop exit.
                         var ultimoNsu = chamadaXml.documentos.LastOrDefault().nsu;
 
                         // Grava no XML o último NSU de acordo com o tipo de documento informado.
@@ -634,8 +634,10 @@ namespace DFeRobo
 
                         chamadaXml = Wsver.Download(chamadaDownload);
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        log.Error("Erro ao baixar os docs.");
+                        log.Error(ex.ToString());
                         sair = false;
                     }
                 }
@@ -690,6 +692,7 @@ namespace DFeRobo
 
                         var wsserverinclusao = new DFeClient();
                         RetornoInclusao respostaSefaz = wsserverinclusao.Inclusao(chamadaDocumento);
+                        wsserverinclusao.Close();
 
                         if (respostaSefaz.statusGeral.codigo.Equals("0"))
                         {
@@ -779,6 +782,7 @@ namespace DFeRobo
 
                     var wsserverinclusao = new WSDOCs.DOCsClient();
                     WSDOCs.RetornoInclusao respostaSefaz = wsserverinclusao.Inclusao(chamadaDocumento);
+                    wsserverinclusao.Close();
 
                     if (respostaSefaz.statusGeral.codigo.Equals("0"))
                     {
@@ -815,8 +819,10 @@ namespace DFeRobo
                         Console.WriteLine("Mensagem: " + respostaSefaz.statusGeral.mensagem);
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    log.Error("Erro ao enviar o documento: " + _arquivo);
+                    log.Error(ex.ToString());
                 }
             }
         }
