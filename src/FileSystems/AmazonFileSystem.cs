@@ -5,6 +5,7 @@ using System;
 using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Text;
 
 namespace DFeRobo.FileSystems
 {
@@ -81,21 +82,13 @@ namespace DFeRobo.FileSystems
         /// </summary>
         public override void CreateFile(string path, string file)
         {
-            // Double backslashes are replaced first. Doing the single replacement first would turn
-            // "a\\b" into "a//b" instead of "a/b".
-            path = path.Replace("\\\\", "/");
-            path = path.Replace("\\", "/");
-
-            var newObject = new PutObjectRequest();
-            newObject.BucketName = BucketPadrao;
-            newObject.Key = path;
-            newObject.ContentBody = file;
-
-            _s3Client.PutObject(newObject);
+            CreateFile(path, Encoding.UTF8.GetBytes(file));
         }
 
         public override void CreateFile(string path, byte[] file)
         {
+            // Double backslashes are replaced first. Doing the single replacement first would turn
+            // "a\\b" into "a//b" instead of "a/b".
             path = path.Replace("\\\\", "/");
             path = path.Replace("\\", "/");
 
