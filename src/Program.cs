@@ -154,11 +154,6 @@ namespace DFeRobo
                 }
 
                 // Carregar o xml e procurar os nós
-                XElement xmlPrincipal = XElement.Parse(_xmlControle);
-                var _ultimoNSUConsultado = xmlPrincipal.Descendants().Where(n => n.Name == "ultimoNSUConsultado").FirstOrDefault();
-                var _dataInicial = xmlPrincipal.Descendants().Where(n => n.Name == "dataInicial").FirstOrDefault();
-                var _tipoDocumento = xmlPrincipal.Descendants().Where(n => n.Name == "tipoDocumento").FirstOrDefault();
-
                 var robo = new Program();
 
                 // The empty namespace is passed explicitly because the control file has no
@@ -472,7 +467,7 @@ namespace DFeRobo
                             sair = false;
                         }
 
-                        Console.WriteLine("Último NSU - Consultado: " + xmlLista.nsuDfe.ToString());
+                        Console.WriteLine("Último NSU - Consultado: " + xmlLista.nsuDfe);
                     }
 
                     // The last document of the page becomes the next starting NSU; this assumes
@@ -1056,8 +1051,7 @@ namespace DFeRobo
         {
             string fileInfo = _fileSystem.GetFileInfoName(arquivo);
 
-            conteudoXML = File.ReadAllBytes(arquivo)
-            ;
+            conteudoXML = File.ReadAllBytes(arquivo);
 
             Console.WriteLine("Verificando arquivo: " + fileInfo);
 
@@ -1328,8 +1322,6 @@ namespace DFeRobo
             {
                 valor = valor.ToLower();
             }
-            TipoDocumento tipo = new TipoDocumento();
-
             XDocument doc = XDocument.Parse(_xml);
             XNamespace ns = "";
 
@@ -1385,8 +1377,6 @@ namespace DFeRobo
             {
                 valor = valor.ToLower();
             }
-            TipoDocumento tipo = new TipoDocumento();
-
             XDocument doc = XDocument.Parse(_xml);
             XNamespace ns = "";
 
@@ -1434,8 +1424,6 @@ namespace DFeRobo
             {
                 valor = valor.ToLower();
             }
-            TipoDocumento tipo = new TipoDocumento();
-
             XDocument doc = XDocument.Parse(_xml);
             XNamespace ns = "";
 
@@ -1492,8 +1480,7 @@ namespace DFeRobo
                     // Guid.Empty is a fixed value, so every call uses the same temporary file
                     // name; concurrent runs or the two PDF generators within one call share and
                     // overwrite that one temporary file.
-                    Guid g = Guid.Empty;
-                    string CaminhoTemporario = System.IO.Path.Combine(System.IO.Path.GetTempPath(), g.ToString() + "temp.pdf");
+                    string CaminhoTemporario = Path.Combine(Path.GetTempPath(), Guid.Empty.ToString() + "temp.pdf");
 
                     UtilPDFCTe.geraPdfDACTE(xmlCTe.ToString(), "", "S", "N", "[ARQUIVO=" + CaminhoTemporario + "]", out result);
                     _fileSystem.CreateFile(CaminhodoPDF, File.ReadAllBytes(CaminhoTemporario));
@@ -1530,9 +1517,7 @@ namespace DFeRobo
                 // NFe generator do nothing, so only one printout exists per key.
                 if (!_fileSystem.FileExists(CaminhodoPDF))
                 {
-                    Guid g = Guid.Empty;
-
-                    string CaminhoTemporario = System.IO.Path.Combine(System.IO.Path.GetTempPath(), g.ToString() + "temp.pdf");
+                    string CaminhoTemporario = Path.Combine(Path.GetTempPath(), Guid.Empty.ToString() + "temp.pdf");
 
                     UtilPDFDanfe.geraPdfDANFE(xmlNfe.ToString(), "", "S", "S", "S", "", "L", "[ARQUIVO=" + CaminhoTemporario + "]", ref result);
                     _fileSystem.CreateFile(CaminhodoPDF, File.ReadAllBytes(CaminhoTemporario));
