@@ -557,23 +557,23 @@ namespace DFeRobo
                         {
                             try
                             {
-                                string pastaDestino1 = "";
+                                string pastaDestino = "";
 
                                 if(_tipoDocumento == "0")
                                 {
-                                    pastaDestino1 = Original;
+                                    pastaDestino = Original;
                                 }
                                 else if(_tipoDocumento == "1")
                                 {
-                                    pastaDestino1 = Email;
+                                    pastaDestino = Email;
                                 }
                                 else if (_tipoDocumento == "2")
                                 {
-                                    pastaDestino1 = Extraido;
+                                    pastaDestino = Extraido;
                                 }
                                 else if (_tipoDocumento == "3")
                                 {
-                                    pastaDestino1 = Padrao;
+                                    pastaDestino = Padrao;
                                 }
 
                                 // Processa os diretórios
@@ -581,11 +581,11 @@ namespace DFeRobo
                                 {
                                     try
                                     {
-                                        Console.WriteLine("pastaDestino: " + pastaDestino1);
+                                        Console.WriteLine("pastaDestino: " + pastaDestino);
                                         // CaminhoNaPasta rejects names from the service that carry
                                         // a directory part, so a returned name cannot place the
                                         // file outside the destination folder.
-                                        File.WriteAllBytes(CaminhoNaPasta(pastaDestino1, xmlLista.nome), Convert.FromBase64String(xmlLista.file));
+                                        File.WriteAllBytes(CaminhoNaPasta(pastaDestino, xmlLista.nome), Convert.FromBase64String(xmlLista.file));
                                     }
                                     catch (Exception exFS)
                                     {
@@ -597,8 +597,8 @@ namespace DFeRobo
                                 {
                                     try
                                     {
-                                        Console.WriteLine("pastaDestino: " + pastaDestino1);
-                                        _fileSystem.CreateFile(CaminhoNaPasta(pastaDestino1, xmlLista.nome), xmlLista.file);
+                                        Console.WriteLine("pastaDestino: " + pastaDestino);
+                                        _fileSystem.CreateFile(CaminhoNaPasta(pastaDestino, xmlLista.nome), xmlLista.file);
                                     }
                                     catch (Exception exFS)
                                     {
@@ -848,7 +848,7 @@ namespace DFeRobo
         /// </summary>
         /// <param name="_xml">Valor do Xml para validar se é nfe ou cte</param>
         /// <param name="_chave">Chave para retirar a data de emissão, caso haja pastagem por datas</param>
-        /// <param name="_pasta">Pasta comum com todos os arquivos em r4aiz</param>
+        /// <param name="_pasta">Pasta comum com todos os arquivos em raiz</param>
         /// <returns>String</returns>
         private string ObterNomePasta(XDocument _xml, string _chave, string _pasta)
         {

@@ -145,16 +145,16 @@ namespace DFeRobo.FileSystems
             return new S3FileInfo(_s3Client, BucketPadrao, file).Exists;
         }
 
-        public override void FileMove(string file, string newpatch)
+        public override void FileMove(string file, string newpath)
         {
             file = file.Replace("\\\\", "/");
             file = file.Replace("\\", "/");
 
-            newpatch = newpatch.Replace("\\\\", "/");
-            newpatch = newpatch.Replace("\\", "/");
+            newpath = newpath.Replace("\\\\", "/");
+            newpath = newpath.Replace("\\", "/");
 
             S3FileInfo oldFile = new S3FileInfo(_s3Client, BucketPadrao, file);
-            S3FileInfo newFile = new S3FileInfo(_s3Client, BucketPadrao, newpatch);
+            S3FileInfo newFile = new S3FileInfo(_s3Client, BucketPadrao, newpath);
             oldFile.MoveTo(newFile);
         }
 
