@@ -905,15 +905,14 @@ namespace DFeRobo
 
             if (tipoNFe.Any())
             {
-                XNamespace ns = "http://www.portalfiscal.inf.br/nfe";
-                var infNFe = _xml.Descendants(nfe + "NFe").Elements(ns + "infNFe");
-                var emit = infNFe.Elements(ns + "emit");
-                var emitCNPJ = emit.Elements(ns + "CNPJ");
-                var emitCPF = emit.Elements(ns + "CPF");
+                var infNFe = _xml.Descendants(nfe + "NFe").Elements(nfe + "infNFe");
+                var emit = infNFe.Elements(nfe + "emit");
+                var emitCNPJ = emit.Elements(nfe + "CNPJ");
+                var emitCPF = emit.Elements(nfe + "CPF");
 
-                var dest = infNFe.Elements(ns + "dest");
-                var destCNPJ = dest.Elements(ns + "CNPJ");
-                var destCPF = dest.Elements(ns + "CPF");
+                var dest = infNFe.Elements(nfe + "dest");
+                var destCNPJ = dest.Elements(nfe + "CNPJ");
+                var destCPF = dest.Elements(nfe + "CPF");
 
                 if (_emitente)
                 {
@@ -936,18 +935,17 @@ namespace DFeRobo
             }
             else if (tipoCTe.Any())
             {
-                XNamespace ns = "http://www.portalfiscal.inf.br/cte";
                 var documentoCTe = _xml.Descendants(cte + "CTe");
                 if (!documentoCTe.Any())
                 {
                     documentoCTe = _xml.Descendants(cte + "CTeOS");
                 }
-                var infCTe = documentoCTe.Elements(ns + "infCte");
-                var emit = infCTe.Elements(ns + "emit").Elements(ns + "CNPJ");
+                var infCTe = documentoCTe.Elements(cte + "infCte");
+                var emit = infCTe.Elements(cte + "emit").Elements(cte + "CNPJ");
 
-                var dest = infCTe.Elements(ns + "dest");
-                var destCNPJ = dest.Elements(ns + "CNPJ");
-                var destCPF = dest.Elements(ns + "CPF");
+                var dest = infCTe.Elements(cte + "dest");
+                var destCNPJ = dest.Elements(cte + "CNPJ");
+                var destCPF = dest.Elements(cte + "CPF");
 
 
                 // For a CTe issuer only the CNPJ is read; when it is missing the code falls
