@@ -274,17 +274,17 @@ namespace DFeRobo
             };
 
             // Prepara a variável que recebe o retorno
-            DFeClient Wsver = new DFeClient();
-            RetornoDownloadEventos chamadaXml = Wsver.DownloadEventos(chamadaDownloadEventos);
+            DFeClient wsserver = new DFeClient();
+            RetornoDownloadEventos retornoXml = wsserver.DownloadEventos(chamadaDownloadEventos);
 
             // Procura o status retornado pelo serviço
-            if (!chamadaXml.statusGeral.codigo.Equals("0"))
+            if (!retornoXml.statusGeral.codigo.Equals("0"))
             {
-                Console.WriteLine(chamadaXml.statusGeral.mensagem);
+                Console.WriteLine(retornoXml.statusGeral.mensagem);
                 return;
             }
 
-            foreach (Evento xmlLista in chamadaXml.documentos)
+            foreach (Evento xmlLista in retornoXml.documentos)
             {
                 try
                 {
@@ -333,7 +333,7 @@ namespace DFeRobo
             }
 
             // Grava no XML o último NSU de acordo com o tipo de documento informado.
-            GravarUltimoNSUEvento(_xmlControle, _tipoDocumento, chamadaXml.statusGeral.ultNsu);
+            GravarUltimoNSUEvento(_xmlControle, _tipoDocumento, retornoXml.statusGeral.ultNsu);
         }
 
         /// <summary>
@@ -362,8 +362,8 @@ namespace DFeRobo
             chamadaDownload.cnpjFilial = cnpjFilial;
 
             // Prepara a variável que recebe o retorno
-            var Wsver = new DFeClient();
-            var chamadaXml = Wsver.Download(chamadaDownload);
+            var wsserver = new DFeClient();
+            var retornoXml = wsserver.Download(chamadaDownload);
 
             bool sair = false;
 
@@ -373,16 +373,16 @@ namespace DFeRobo
             do
             {
                 // Procura o status retornado pelo serviço
-                if (!chamadaXml.statusGeral.codigo.Equals("0"))
+                if (!retornoXml.statusGeral.codigo.Equals("0"))
                 {
                     sair = false;
-                    Console.WriteLine(chamadaXml.statusGeral.mensagem);
+                    Console.WriteLine(retornoXml.statusGeral.mensagem);
                 }
                 else
                 {
                     sair = true;
 
-                    foreach (Documento xmlLista in chamadaXml.documentos)
+                    foreach (Documento xmlLista in retornoXml.documentos)
                     {
                         try
                         {
@@ -474,14 +474,14 @@ namespace DFeRobo
                     // the service returns documents in ascending NSU order. An empty list with
                     // status "0" makes LastOrDefault return null and the property access throws,
                     // which ends the loop through Main's catch.
-                    var ultimoNsu = chamadaXml.documentos.LastOrDefault().nsuDfe;
+                    var ultimoNsu = retornoXml.documentos.LastOrDefault().nsuDfe;
 
                     // Grava no XML o último NSU de acordo com o tipo de documento informado.
                     GravarUltimoNSU(_xmlControle, _tipoDocumento, ultimoNsu);
 
                     chamadaDownload.nsuDfe = ultimoNsu;
 
-                    chamadaXml = Wsver.Download(chamadaDownload);
+                    retornoXml = wsserver.Download(chamadaDownload);
                 }
             } while (sair);
         }
@@ -498,18 +498,18 @@ namespace DFeRobo
             chamadaDownload.tipoDocumento = _tipoDocumento;
 
             // Prepara a variável que recebe o retorno
-            var Wsver = new WSDOCs.DOCsClient();
-            var chamadaXml = Wsver.Download(chamadaDownload);
+            var wsserver = new WSDOCs.DOCsClient();
+            var retornoXml = wsserver.Download(chamadaDownload);
 
             bool sair = false;
 
             do
             {
                 // Procura o status retornado pelo serviço
-                if (!chamadaXml.statusGeral.codigo.Equals("0"))
+                if (!retornoXml.statusGeral.codigo.Equals("0"))
                 {
                     sair = false;
-                    Console.WriteLine(chamadaXml.statusGeral.mensagem);
+                    Console.WriteLine(retornoXml.statusGeral.mensagem);
                 }
                 else
                 {
@@ -553,7 +553,7 @@ namespace DFeRobo
                             _fileSystem.CreateFolder(Padrao);
                         }
 
-                        foreach (WSDOCs.Docs xmlLista in chamadaXml.documentos)
+                        foreach (WSDOCs.Docs xmlLista in retornoXml.documentos)
                         {
                             try
                             {
@@ -620,14 +620,14 @@ namespace DFeRobo
                         // Same paging rule as BaixarXML: the last nsu on the page is the resume
                         // point, and an empty list throws, which the outer catch logs and turns
                         // into loop exit.
-                        var ultimoNsu = chamadaXml.documentos.LastOrDefault().nsu;
+                        var ultimoNsu = retornoXml.documentos.LastOrDefault().nsu;
 
                         // Grava no XML o último NSU de acordo com o tipo de documento informado.
                         GravarUltimoId(_xmlControle, _tipoDocumento, ultimoNsu);
 
                         chamadaDownload.nsuDfe = ultimoNsu;
 
-                        chamadaXml = Wsver.Download(chamadaDownload);
+                        retornoXml = wsserver.Download(chamadaDownload);
                     }
                     catch (Exception ex)
                     {
