@@ -36,8 +36,8 @@ namespace DFeRobo.FileSystems
         /// </summary>
         public AmazonFileSystem()
         {
-            var credentialsConfig = new AmazonS3Config();
-            _s3Client = new AmazonS3Client(AccessKey, SecretAccesskey, credentialsConfig);
+            var s3Config = new AmazonS3Config();
+            _s3Client = new AmazonS3Client(AccessKey, SecretAccesskey, s3Config);
         }
 
         /// <summary>
